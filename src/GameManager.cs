@@ -207,7 +207,7 @@ public class GameManager : MonoBehaviour {
 		int winner = ArrayInput [0].Value;
 		Debug.Log(ArrayInput.Count);
 
-		for (int y =0; y < NPlayers-1;y ++) {
+		for (int y =0; y < NPlayers;y ++) {
 			if(ArrayInput[y].Value != 5) {
 				winner = y;
 				break;
@@ -264,8 +264,9 @@ public class GameManager : MonoBehaviour {
 			TextPLayer4Renderer.sprite = Positions[ArrayInput [0].Value-1];
 		}
 
-		// Scans from the end so the latest non-miss entry is picked.
-		int winner = ArrayInput.Count-1;
+		// Scans from the end so the latest non-miss entry is picked; when all are misses nobody
+		// climbs.
+		int winner = ArrayInput.Count;
 
 		for (int y = ArrayInput.Count-1; y > -1 ; y--) {
 			if(ArrayInput[y].Value != 5) {
@@ -274,7 +275,7 @@ public class GameManager : MonoBehaviour {
 			}
 		}
 
-		if(winner <= NPlayers) {
+		if(winner < ArrayInput.Count) {
 			Debug.Log (winner);
 			Debug.Log ("aaaa");
 			ArrayInput [winner].PlayerInputObj.GetComponent<PlayerController>().stepForward ();
@@ -441,14 +442,4 @@ public class GameManager : MonoBehaviour {
 	}
 
 
-}
-
-
-/// <summary>
-/// One press entry. Value indexes the position sprites (1 to 5, where 5 means no press).
-/// </summary>
-public class InputObj {
-	public string Name;
-	public int Value;
-	public GameObject PlayerInputObj;
 }

@@ -19,14 +19,12 @@ public class TutorialScript : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+        playerInputEnabled = new bool[GameManager.NPlayers];
         for (int i = 0; i < playerInputEnabled.Length; i++)
         {
             playerInputEnabled[i] = true;
         }
 
-        // This replaces the array filled above, so all entries become false; enableInput resets
-        // them again anyway.
-        playerInputEnabled = new bool[GameManager.NPlayers];
         StartCoroutine(nextRound(true));
         audioSource = GetComponent<AudioSource>();
 	}
