@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -22,11 +23,11 @@ public class GameTests {
 	}
 
 	/// <summary>
-	/// One frame with this input, then empty frames for the given seconds.
+	/// One frame with this input, then empty frames until the given seconds have passed.
 	/// </summary>
 	void Play(string input, float seconds = 0) {
 		Engine.Frame(input, Step);
-		for (float waited = 0; waited < seconds; waited += Step)
+		for (float waited = Step; waited < seconds; waited += Step)
 			Engine.Frame("", Step);
 	}
 
@@ -41,7 +42,7 @@ public class GameTests {
 	}
 
 	float[] Positions(string said, string line) {
-		return Regex.Matches(said, Regex.Escape(line) + @" at \((\S+), (\S+),").Select(m => float.Parse(m.Groups[2].Value)).ToArray();
+		return Regex.Matches(said, "(?m)^" + Regex.Escape(line) + @" at \((\S+), (\S+),").Select(m => float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture)).ToArray();
 	}
 
 	void Choose(int players, bool tortoise) {
@@ -58,13 +59,18 @@ public class GameTests {
 	}
 
 	void ToGamePlay(int players, bool tortoise) {
+		Said();
 		Choose(players, tortoise);
 		foreach (string button in new[] { "A", "B", "X", "Y" }) {
 			Play("", 2.6f);
 			Play(string.Join(" ", Enumerable.Range(1, players).Select(n => n + "P_" + button)));
 		}
-		Play("", 3.1f);
-		Assert.Contains("scene GamePlay loaded", Said());
+		Until("scene GamePlay loaded");
+	}
+
+	void Until(string line) {
+		while (!output.ToString().Contains(line))
+			Play("");
 	}
 
 	SpriteRenderer Renderer(string name) {
@@ -85,6 +91,7 @@ public class GameTests {
 		string wrong = right == "A" ? "B" : "A";
 		foreach (string press in presses)
 			Play(string.Format(press, right, wrong));
+		Play("");
 	}
 
 	GameObject Player(int number) {
@@ -136,5 +143,149 @@ public class GameTests {
 		Assert.Equal("tortoiseSound4", GameManager.Verso4.name);
 		Assert.Equal("YButtonTortoise", GameManager.BottoneY.name);
 		Assert.Equal("tortoiseLoveMusic", FinalSceneManager.loveMusic.name);
+	}
+
+	[Fact]
+	public void TutorialTeachesEachButtonUntilEveryPlayerPressedItThenLoadsGamePlay() {
+		Choose(2, false);
+		Play("1P_A 2P_A", 1.9f);
+		Assert.DoesNotContain("slothSound1", Said());
+		Play("", 0.1f);
+		Assert.Contains("Tutorial plays slothSound1", Said());
+		Play("", 0.4f);
+		Assert.DoesNotContain("ButtonA shown", Said());
+		Play("", 0.1f);
+		Assert.Contains("ButtonA shown", Said());
+		Play("1P_A");
+		Play("1P_A");
+		Play("2P_B", 3);
+		Assert.DoesNotContain("ButtonA hidden", Said());
+		Play("2P_A", 2.6f);
+		Assert.Matches("ButtonA hidden.*\n[\\s\\S]*Tutorial plays slothSound2.*\nButtonB shown", Said());
+		Play("1P_B 2P_B", 2.6f);
+		Play("1P_X 2P_X", 2.6f);
+		Play("1P_Y 2P_Y", 2.9f);
+		string said = Said();
+		Assert.Matches("slothSound3[\\s\\S]*slothSound4[\\s\\S]*AttackImage shown", said);
+		Assert.DoesNotContain("scene GamePlay loaded", said);
+		Play("", 0.2f);
+		Assert.Contains("scene GamePlay loaded", Said());
+	}
+
+	[Fact]
+	public void RoundsCountDownThenTheFirstRightPressOfTortoisesClimbsAStep() {
+		ToGamePlay(3, true);
+		Play("", 2.9f);
+		string said = Said();
+		Assert.Matches("BackgroundTortoise\\(Clone\\) created at \\(1.30[\\s\\S]*GirlTortoise\\(Clone\\) created", said);
+		Assert.Equal(new[] { -3.5f, -3.5f, -3.5f }, Positions(said, "Tortoise(Clone) created"));
+		Assert.Matches("Color = 1[\\s\\S]*Color = 2[\\s\\S]*Color = 3[\\s\\S]*Music plays backgroundMusicTortoise[\\s\\S]*shows 3[\\s\\S]*shows 2[\\s\\S]*shows 1", said);
+		Assert.DoesNotContain("TimerImage image off", said);
+
+		Round("2P_{0}", "1P_{0}", "3P_{1}");
+		Assert.Matches("Place1 shows Player2.*\nPlace2 shows Player1.*\nPlace3 shows blank", Said());
+		Play("", 1.1f);
+		Assert.DoesNotContain("BtnBox shows blank", Said());
+		Play("", 0.2f);
+		Assert.Contains("BtnBox shows blank", Said());
+		Play("", 0.8f);
+		Assert.DoesNotContain("Place1 shows blank", Said());
+		Play("", 0.2f);
+		Assert.Contains("Place1 shows blank", Said());
+		Assert.Equal(new[] { 0, 1, 0 }, Enumerable.Range(1, 3).Select(n => Player(n).GetComponent<PlayerController>().stepCounter));
+		Assert.Equal(-2.5f, Player(2).transform.position.y, 3);
+
+		Round("1P_{1}", "2P_{1}", "3P_{0}");
+		Play("", 1.5f);
+		Assert.Equal(1, Player(3).GetComponent<PlayerController>().stepCounter);
+
+		Round("1P_{1}", "3P_{0}");
+		Play("", 1.2f);
+		Assert.DoesNotContain("Place2 shows Player3", Said());
+		Play("", 0.2f);
+		Assert.Matches("Place1 shows blank.*\nPlace2 shows Player3.*\nPlace3 shows blank", Said());
+		Play("", 1.1f);
+		Assert.Equal(2, Player(3).GetComponent<PlayerController>().stepCounter);
+	}
+
+	[Fact]
+	public void TheLastRightPressOfSlothsClimbsAndARoundOfMissesMovesNobody() {
+		ToGamePlay(2, false);
+		Round("1P_{0}", "2P_{0}");
+		Assert.Matches("Place1 shows Player2.*\nPlace2 shows Player1", Said());
+		Play("", 1.5f);
+		Round("1P_{1}", "2P_{1}");
+		Play("", 2.5f);
+		Round();
+		Play("", 2.5f);
+		Said();
+		Assert.Equal(new[] { 0, 1 }, Enumerable.Range(1, 2).Select(n => Player(n).GetComponent<PlayerController>().stepCounter));
+	}
+
+	[Fact]
+	public void TheGirlWaitsThenWalksToTheOtherEndTurnsAndWalksBack() {
+		ToGamePlay(2, false);
+		Play("", 2.9f);
+		Assert.DoesNotContain("Walk", Said());
+		Play("", 11.5f);
+		string[] walks = Regex.Matches(Said(), @"GirlSloth\(Clone\) animator Walk = (\w+) at \((\S+),").Select(m => m.Groups[1].Value + " " + Math.Round(float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), 1)).ToArray();
+		Assert.Equal(new[] { "True -2.9", "False 3.1", "True 3", "False -3.1" }, walks);
+	}
+
+	[Fact]
+	public void ThreeWinsInARowGiveOneStarAndOneAttackThatPushesAPlayerBack() {
+		ToGamePlay(2, true);
+		Round("2P_{0}");
+		for (int win = 0; win < 3; win++)
+			Round("1P_{0}", "2P_{1}");
+		Assert.Equal(new[] { -1f }, Positions(Said(), "Star(Clone) created"));
+		Play("", 1.5f);
+		Transform star = Player(1).transform.Cast<Transform>().Single();
+		Assert.Equal(Player(1).transform.position.y + 0.5f, star.position.y, 3);
+		Assert.True(Player(1).GetComponent<PlayerController>().BonusAttack);
+		Round("1P_{0}", "2P_{1}");
+		Assert.DoesNotContain("Star(Clone) created", Said());
+
+		Round("1P_L 1P_B", "2P_L 2P_{0}", "1P_{1}");
+		string said = Said();
+		Assert.Equal(new[] { -2f }, Positions(said, "Wave(Clone) created"));
+		Assert.Matches("Star\\(Clone\\) removed[\\s\\S]*Place1 shows Player2.*\nPlace2 shows blank", said);
+		Assert.False(Player(1).GetComponent<PlayerController>().BonusAttack);
+		Play("", 1.1f);
+		Assert.Contains("Wave(Clone) removed", Said());
+		Assert.Equal(1, Player(2).GetComponent<PlayerController>().stepCounter);
+		Assert.Equal(-2.5f, Player(2).transform.position.y, 3);
+	}
+
+	[Fact]
+	public void NineStepsWinShowTheAnimalsLoveSceneThenTheMenuComesBack() {
+		ToGamePlay(2, true);
+		for (int win = 0; win < 3; win++)
+			Round("2P_{0}", "1P_{1}");
+		for (int win = 0; win < 8; win++)
+			Round("1P_{0}", "2P_{1}");
+		Round("2P_L 2P_A", "1P_{0}", "2P_{1}");
+		Play("", 1.5f);
+		Assert.Equal(8, Player(1).GetComponent<PlayerController>().stepCounter);
+		Assert.DoesNotContain("WinScene", Said());
+		Round("1P_{0}", "2P_{1}");
+		Until("scene WinScene loaded");
+		Play("");
+		Assert.Matches("scene WinScene loaded\nLoveImage shows turtlesLove.*\nWinScene plays tortoiseLoveMusic", Said());
+		Play("", 4.9f);
+		Assert.DoesNotContain("scene Menu loaded", Said());
+		Play("", 0.1f);
+		Assert.Contains("scene Menu loaded", Said());
+
+		ToGamePlay(2, false);
+		for (int win = 0; win < 9; win++)
+			Round("2P_{1}", "1P_{0}");
+		Until("scene WinScene loaded");
+		Play("");
+		Assert.Matches("scene WinScene loaded\nLoveImage shows slothsLove.*\nWinScene plays slothLoveMusic", Said());
+		Play("", 10.9f);
+		Assert.DoesNotContain("scene Menu loaded", Said());
+		Play("", 0.1f);
+		Assert.Contains("scene Menu loaded", Said());
 	}
 }
