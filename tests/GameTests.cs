@@ -269,21 +269,19 @@ public class GameTests {
 		Assert.Equal(8, Player(1).GetComponent<PlayerController>().stepCounter);
 		Assert.DoesNotContain("WinScene", Said());
 		Round("1P_{0}", "2P_{1}");
-		Until("scene WinScene loaded");
-		Play("");
-		Assert.Matches("scene WinScene loaded\nLoveImage shows turtlesLove.*\nWinScene plays tortoiseLoveMusic", Said());
-		Play("", 4.9f);
-		Assert.DoesNotContain("scene Menu loaded", Said());
-		Play("", 0.1f);
-		Assert.Contains("scene Menu loaded", Said());
+		LoveSceneThenMenu("turtlesLove", "tortoiseLoveMusic", 5);
 
 		ToGamePlay(2, false);
 		for (int win = 0; win < 9; win++)
 			Round("2P_{1}", "1P_{0}");
+		LoveSceneThenMenu("slothsLove", "slothLoveMusic", 11);
+	}
+
+	void LoveSceneThenMenu(string picture, string music, float seconds) {
 		Until("scene WinScene loaded");
 		Play("");
-		Assert.Matches("scene WinScene loaded\nLoveImage shows slothsLove.*\nWinScene plays slothLoveMusic", Said());
-		Play("", 10.9f);
+		Assert.Matches("scene WinScene loaded\nLoveImage shows " + picture + ".*\nWinScene plays " + music, Said());
+		Play("", seconds - 0.1f);
 		Assert.DoesNotContain("scene Menu loaded", Said());
 		Play("", 0.1f);
 		Assert.Contains("scene Menu loaded", Said());

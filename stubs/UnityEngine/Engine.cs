@@ -12,7 +12,7 @@ namespace UnityEngine {
 
 	public static class Engine {
 
-		public const float FixedStep = 0.02f;
+		const float FixedStep = 0.02f;
 		public static TextWriter Out = Console.Out;
 		public static Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
 		public static List<GameObject> Objects = new List<GameObject>();

@@ -1,6 +1,5 @@
 // Stands in for the Unity engine's UI: pictures and buttons. Changes are printed instead of drawn.
 using System;
-using UnityEngine;
 
 namespace UnityEngine.UI {
 
