@@ -68,6 +68,16 @@ public class GameTests {
 		Until("scene GamePlay loaded");
 	}
 
+	/// <summary>
+	/// The line is not printed in the first seconds given, and is by the end of the next.
+	/// </summary>
+	void Appears(string line, float notBefore, float by) {
+		Play("", notBefore);
+		Assert.DoesNotContain(line, Said());
+		Play("", by);
+		Assert.Contains(line, Said());
+	}
+
 	void Until(string line) {
 		while (!output.ToString().Contains(line))
 			Play("");
@@ -152,10 +162,7 @@ public class GameTests {
 		Assert.DoesNotContain("slothSound1", Said());
 		Play("", 0.1f);
 		Assert.Contains("Tutorial plays slothSound1", Said());
-		Play("", 0.4f);
-		Assert.DoesNotContain("ButtonA shown", Said());
-		Play("", 0.1f);
-		Assert.Contains("ButtonA shown", Said());
+		Appears("ButtonA shown", 0.4f, 0.1f);
 		Play("1P_A");
 		Play("1P_A");
 		Play("2P_B", 3);
@@ -184,14 +191,8 @@ public class GameTests {
 
 		Round("2P_{0}", "1P_{0}", "3P_{1}");
 		Assert.Matches("Place1 shows Player2.*\nPlace2 shows Player1.*\nPlace3 shows blank", Said());
-		Play("", 1.1f);
-		Assert.DoesNotContain("BtnBox shows blank", Said());
-		Play("", 0.2f);
-		Assert.Contains("BtnBox shows blank", Said());
-		Play("", 0.8f);
-		Assert.DoesNotContain("Place1 shows blank", Said());
-		Play("", 0.2f);
-		Assert.Contains("Place1 shows blank", Said());
+		Appears("BtnBox shows blank", 1.1f, 0.2f);
+		Appears("Place1 shows blank", 0.8f, 0.2f);
 		Assert.Equal(new[] { 0, 1, 0 }, Enumerable.Range(1, 3).Select(n => Player(n).GetComponent<PlayerController>().stepCounter));
 		Assert.Equal(-2.5f, Player(2).transform.position.y, 3);
 
@@ -281,9 +282,6 @@ public class GameTests {
 		Until("scene WinScene loaded");
 		Play("");
 		Assert.Matches("scene WinScene loaded\nLoveImage shows " + picture + ".*\nWinScene plays " + music, Said());
-		Play("", seconds - 0.1f);
-		Assert.DoesNotContain("scene Menu loaded", Said());
-		Play("", 0.1f);
-		Assert.Contains("scene Menu loaded", Said());
+		Appears("scene Menu loaded", seconds - 0.1f, 0.1f);
 	}
 }
