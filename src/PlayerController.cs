@@ -49,16 +49,14 @@ public class PlayerController : MonoBehaviour
 	{
         //Input Charge Attack 
 		if (BonusAttack) {
-			// Holding L arms the attack, but only while BonusAttack is true.
+			// Pressing L arms the attack only while BonusAttack is true; letting it go always disarms it.
 			if(Input.GetButtonDown(NumeroPlayer+"P_L")) {
 				BtnLPressed = true;
 		    }
+		}
 		    if (Input.GetButtonUp (NumeroPlayer + "P_L")) {
 			    BtnLPressed = false;
 		    }
-
-			
-		}
 
 		for (int i = 0; i < expectedButtons.Length; i++) {
 			if (Input.GetButtonDown (NumeroPlayer + "P_" + expectedButtons [i])) {

@@ -256,6 +256,13 @@ public class GameTests {
 		Assert.Contains("Wave(Clone) removed", Said());
 		Assert.Equal(1, Player(2).GetComponent<PlayerController>().stepCounter);
 		Assert.Equal(-2.5f, Player(2).transform.position.y, 3);
+
+		// L was let go after the attack, so with the next star a right press alone climbs.
+		for (int win = 0; win < 3; win++)
+			Round("1P_{0}", "2P_{1}");
+		Round("1P_{0}");
+		Assert.DoesNotContain("Wave(Clone) created", Said());
+		Assert.True(Player(1).GetComponent<PlayerController>().BonusAttack);
 	}
 
 	[Fact]
