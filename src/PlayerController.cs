@@ -54,9 +54,9 @@ public class PlayerController : MonoBehaviour
 				BtnLPressed = true;
 		    }
 		}
-		    if (Input.GetButtonUp (NumeroPlayer + "P_L")) {
-			    BtnLPressed = false;
-		    }
+		if (Input.GetButtonUp (NumeroPlayer + "P_L")) {
+			BtnLPressed = false;
+		}
 
 		for (int i = 0; i < expectedButtons.Length; i++) {
 			if (Input.GetButtonDown (NumeroPlayer + "P_" + expectedButtons [i])) {

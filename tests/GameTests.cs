@@ -257,7 +257,7 @@ public class GameTests {
 		Assert.Equal(1, Player(2).GetComponent<PlayerController>().stepCounter);
 		Assert.Equal(-2.5f, Player(2).transform.position.y, 3);
 
-		// L was let go after the attack, so with the next star a right press alone climbs.
+		// L was let go after the attack, so with the next star a right press alone fires nothing.
 		for (int win = 0; win < 3; win++)
 			Round("1P_{0}", "2P_{1}");
 		Round("1P_{0}");
