@@ -12,17 +12,17 @@ public class TutorialScript : MonoBehaviour {
     private int CounterInput;
     private AudioClip audioClips;
     private AudioSource audioSource;
-    private bool[] playerInputEnabled= new bool[4];
+    private bool[] playerInputDone= new bool[4];
     private int buttonIndex;
     string[] expectedButtons = new string[]{"A", "B", "X", "Y"};
     private bool exit;
 
 	// Use this for initialization
 	void Start () {
-        playerInputEnabled = new bool[GameManager.NPlayers];
-        for (int i = 0; i < playerInputEnabled.Length; i++)
+        playerInputDone = new bool[GameManager.NPlayers];
+        for (int i = 0; i < playerInputDone.Length; i++)
         {
-            playerInputEnabled[i] = true;
+            playerInputDone[i] = true;
         }
 
         StartCoroutine(nextRound(true));
@@ -34,11 +34,10 @@ public class TutorialScript : MonoBehaviour {
 	    if(!exit){
             for (int i = 0; i < GameManager.NPlayers; i++)
             {
-                // A flag set to true means this player is done for the current button, so extra
-                // presses are ignored.
-                if (Input.GetButtonDown((i + 1) + "P_" + expectedButtons[buttonIndex]) && !playerInputEnabled[i])
+                // Once a player is done with the current button, extra presses are ignored.
+                if (Input.GetButtonDown((i + 1) + "P_" + expectedButtons[buttonIndex]) && !playerInputDone[i])
                 {
-                    playerInputEnabled[i] = true;
+                    playerInputDone[i] = true;
                     CounterInput++;
                     Debug.Log("Player " + i + " button " + expectedButtons[buttonIndex]);
                     // The last player to press starts the next round.
@@ -53,9 +52,9 @@ public class TutorialScript : MonoBehaviour {
 	}
 
     void enableInput(){
-        for (int i = 0; i < playerInputEnabled.Length; i++)
+        for (int i = 0; i < playerInputDone.Length; i++)
         {
-            playerInputEnabled[i] = false;
+            playerInputDone[i] = false;
         }
         CounterInput = 0;
     }
