@@ -138,9 +138,8 @@ public class MultiplayerMenu : MonoBehaviour {
 					case 2:	animalsImages[animalIndex].GetComponent<Image>().color = new Color(0.5f,0.5f,0.5f,0.5f);
 							animalIndex--;
 							if(animalIndex < 0){
-								// Wraps leftward between the two animals; the value 1 assumes
-								// exactly two animals.
-								animalIndex = 1;
+								// Wraps leftward from the sloth to the tortoise.
+								animalIndex = tortoise_index;
 							}
 							animalsImages[animalIndex].GetComponent<Image>().color = new Color(1f,1f,1f,1f);
 							changeNumPlayersImages(animalIndex);
